@@ -28,7 +28,7 @@ namespace TestApp
             }
             var bytes = File.ReadAllBytes(Path.Combine(dir, "Frame.results"));
             Assert.Equal(new byte[] { 0xFF, 0xFE }, new[] { bytes[0], bytes[1] });
-            return File.ReadAllText(Path.Combine(dir, "Frame.results"), Encoding.Unicode).Split(new[] { "\r\n" }, System.StringSplitOptions.RemoveEmptyEntries);
+            return Encoding.Unicode.GetString(bytes, 2, bytes.Length - 2).Split(new[] { "\r\n" }, System.StringSplitOptions.RemoveEmptyEntries);
         }
 
         [Fact]
