@@ -21,7 +21,7 @@ namespace TestApp
             // This must run first, because every file path below is built from pathToEMD.
             GetPathToEMD();
             dynamic places = GetDeserializedObject(@"\Places.json");
-            int x = places.Section.Count;
+            int x = places.Section is Newtonsoft.Json.Linq.JArray ? places.Section.Count : 1;
             dynamic load = GetDeserializedObject(@"\Load.json");
             int y;
             // A single load is deserialized as an object rather than an array, so it counts as one
@@ -92,6 +92,11 @@ namespace TestApp
             if (arguments.Length > 1)
             {
                 pathToEMD = arguments[1];
+            }
+            else
+            {
+                Console.Error.WriteLine("Usage: BeamCalculator.exe <model folder>");
+                Environment.Exit(1);
             }
 
             int lastIndex = pathToEMD.LastIndexOf('\\');

@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Text;
 using Xunit;
 
@@ -10,11 +9,11 @@ namespace TestApp
     {
         // Writes a model folder as the host exports it, runs the program on it as the host does and
         // returns the lines of the .results file.
-        static string[] Run(int sections, string load, int type)
+        static string[] Run(string sections, string load, int type)
         {
             var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "Frame");
             Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "Places.json"), "{ \"Section\": [" + string.Join(",", Enumerable.Repeat("{}", sections)) + "] }");
+            File.WriteAllText(Path.Combine(dir, "Places.json"), "{ \"Section\": " + sections + " }");
             File.WriteAllText(Path.Combine(dir, "Load.json"), "{ \"Load\": " + load + " }");
             File.WriteAllText(Path.Combine(dir, "CrossSection.json"), "{ \"CrossSection\": { \"@Material\": \"S235\", \"Chars\": { \"A\": 0.01 } } }");
             File.WriteAllText(Path.Combine(dir, "1DMemberInfo.json"), "{ \"Member\": { \"Length\": 5, \"StructuralType\": " + type + " } }");
@@ -34,7 +33,7 @@ namespace TestApp
         [Fact]
         public void WritesOneLinePerSectionAndLoadCase()
         {
-            var lines = Run(2, "[{}, {}]", 1);
+            var lines = Run("[{}, {}]", "[{}, {}]", 1);
             Assert.Equal(4, lines.Length);
             Assert.Equal("(:Res :S 0 :C 0 :V 392.5;7850;0.01;210000;81000;235;360;0; :VS \"Beam\"; :EWN EWN.xml|W/01; )", lines[0]);
         }
@@ -44,19 +43,19 @@ namespace TestApp
         [InlineData(3, "General")]
         public void NamesTheElementTypeFromStructuralType(int type, string name)
         {
-            Assert.EndsWith("; :VS \"" + name + "\"; :EWN EWN.xml|W/01; )", Run(1, "[{}]", type)[0]);
+            Assert.EndsWith("; :VS \"" + name + "\"; :EWN EWN.xml|W/01; )", Run("[{}]", "[{}]", type)[0]);
         }
 
         [Fact]
-        public void SingleLoadObjectCountsAsOneLoadCase()
+        public void SingleSectionAndLoadObjectsCountAsOne()
         {
-            Assert.Equal(2, Run(2, "{}", 1).Length);
+            Assert.Single(Run("{}", "{}", 1));
         }
 
         [Fact]
         public void NoSectionsGiveNoLines()
         {
-            Assert.Empty(Run(0, "[{}]", 1));
+            Assert.Empty(Run("[]", "[{}]", 1));
         }
     }
 }
