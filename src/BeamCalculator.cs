@@ -21,15 +21,15 @@ namespace TestApp
             // This must run first, because every file path below is built from pathToEMD.
             GetPathToEMD();
             dynamic places = GetDeserializedObject(@"\Places.json");
-            int x = places.Section is Newtonsoft.Json.Linq.JArray ? places.Section.Count : 1;
+            int sectionCount = places.Section is Newtonsoft.Json.Linq.JArray ? places.Section.Count : 1;
             dynamic load = GetDeserializedObject(@"\Load.json");
-            int y;
+            int loadCaseCount;
             // A single load is deserialized as an object rather than an array, so it counts as one
             // load case.
             if (load.Load is Newtonsoft.Json.Linq.JArray)
-                y = load.Load.Count;
+                loadCaseCount = load.Load.Count;
             else
-                y = 1;
+                loadCaseCount = 1;
             dynamic crossSection = GetDeserializedObject(@"\CrossSection.json");
             double A = crossSection.CrossSection.Chars.A;
             // The attribute key starts with "@", which is not a valid member name, so it is read
@@ -68,9 +68,9 @@ namespace TestApp
             string str = "";
             // This writes one line per section and load pair, so zero sections gives an empty
             // file. Only the indices differ between lines.
-            for (int i = 0; i < x; i++)
+            for (int i = 0; i < sectionCount; i++)
             {
-                for (int j = 0; j < y; j++)
+                for (int j = 0; j < loadCaseCount; j++)
                 {
                     str += "(:Res :S " + i + " :C " + j + " :V " + result + ";" + mass + ";" + A  + ";" + ec + ";" + g + ";" + fy + ";" + fu + ";" + nCoefficients + "; :VS \"" + typeOfElement + "\"; :EWN EWN.xml|W/01; )\r\n";
                 }
