@@ -37,7 +37,7 @@ namespace TestApp
             string Material = crossSection.CrossSection.GetValue("@Material");
 
             dynamic beam = GetDeserializedObject(@"\1DMemberInfo.json");
-            double lenght = beam.Member.Length;
+            double length = beam.Member.Length;
             int type = beam.Member.StructuralType;
 
             double nCoefficients = 0;
@@ -49,7 +49,7 @@ namespace TestApp
             double fu = materials.Material.EC.fu;
 
             //result
-            double result = A * lenght * mass;
+            double result = A * length * mass;
 
             string typeOfElement;
             switch (type)
